@@ -1,0 +1,183 @@
+using System;
+using System.Collections.Generic;
+using System.Threading.Tasks;
+using Nornetix.Renderer;
+using Newtonsoft.Json;
+using RestSharp;
+using Xamarin.Essentials;
+using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
+
+namespace Nornetix.Views
+{
+    [XamlCompilation(XamlCompilationOptions.Compile)]
+    public partial class MainPage : MasterDetailPage
+    {
+        static IEventTracker eventTracker;
+        /// <summary>
+        /// Caches one navigation page per menu id for the life of this MainPage, so returning to an
+        /// entry shows its earlier navigation stack instead of a fresh page.
+        /// </summary>
+        Dictionary<int, NavigationPage> MenuPages = new Dictionary<int, NavigationPage>();
+        public MainPage()
+        {
+            InitializeComponent();
+
+            // Needs an IEventTracker registered for the running platform. DependencyService.Get
+            // returns null otherwise, and SendEvent then throws.
+            eventTracker = DependencyService.Get<IEventTracker>();
+
+            eventTracker.SendEvent("mainpage");
+
+            // Push token and device OS come from stored preferences. A missing key yields an empty
+            // string rather than an error.
+            string mytok = Preferences.Get("tok", "");
+
+            string OSVersion = Preferences.Get("dev", "");
+
+            // Precondition: "userInfo" must already hold the logged-in user's JSON. A missing key
+            // makes the indexer throw, and a non-string value becomes null, which
+            // DeserializeObject rejects.
+            string userInfo = Application.Current.Properties["userInfo"] as string;
+            AppConfiguration.currentUser = JsonConvert.DeserializeObject<userInfo>(userInfo);
+
+            // The device is registered only for a user whose HashKey is non-empty.
+            if (AppConfiguration.currentUser.HashKey.Length > 0)
+            {
+                pushRegistration pr = new pushRegistration();
+                pr.HashKey = AppConfiguration.currentUser.HashKey;
+
+
+                try
+                {
+                    pr.Token = mytok;
+                    pr.OS = OSVersion;
+                }
+                catch (Exception e)
+                {
+                    string err = e.Message;
+                    pr.Token = "-";
+                    pr.OS = "-";
+                }
+
+                var client2 = new RestClient();
+
+                client2.BaseUrl = new Uri(AppConfiguration.baseUrl);
+
+
+
+                var requestObject2 = new RestRequest();
+                requestObject2.Resource = "Device";
+                requestObject2.AddParameter("application/json", JsonConvert.SerializeObject(pr), ParameterType.RequestBody);
+                requestObject2.Method = Method.POST;
+                // Execute is synchronous, so the constructor returns only after the POST completes
+                // or fails.
+                var response2 = client2.Execute<userloginResponse>(requestObject2);
+            }
+
+        }
+
+        public async Task NavigateFromMenu(int id)
+        {
+            // The HomePage set as Detail in XAML is not in this cache, so the first Home selection
+            // builds a second HomePage.
+            if (!MenuPages.ContainsKey(id))
+            {
+                // An id with no case here adds nothing, and the lookup below then throws
+                // KeyNotFoundException.
+                switch (id)
+                {
+                    case (int)MenuItemType.Home:
+                        MenuPages.Add(id, new CustNavBar(new HomePage()));
+                        break;
+                    case (int)MenuItemType.ProdottiNornetix:
+                        MenuPages.Add(id, new CustNavBar(new ProdottiNornetix()));
+                        break;
+                    case (int)MenuItemType.LineaSmalti:
+                        MenuPages.Add(id, new CustNavBar(new Smalti()));
+                        break;
+                    case (int)MenuItemType.LineaAntimuffa:
+                        MenuPages.Add(id, new CustNavBar(new LineaAntimuffa()));
+                        break;
+                    case (int)MenuItemType.LineaLegno:
+                        MenuPages.Add(id, new CustNavBar(new VerniciLegno()));
+                        break;
+                    case (int)MenuItemType.LineaIdropittura:
+                        MenuPages.Add(id, new CustNavBar(new Idropitture()));
+                        break;
+                    case (int)MenuItemType.LineaAusiliari:
+                        MenuPages.Add(id, new CustNavBar(new ProdottiAusiliari()));
+                        break;
+                    case (int)MenuItemType.Coloranti:
+                        MenuPages.Add(id, new CustNavBar(new Coloranti()));
+                        break;
+
+                    case (int)MenuItemType.CataloghioNornetix:
+                        MenuPages.Add(id, new CustNavBar(new LineaEsterni()));
+                        break;
+                    case (int)MenuItemType.MazzettaColori:
+                        MenuPages.Add(id, new CustNavBar(new MazzettaColori()));
+                        break;
+                    case (int)MenuItemType.MazzettaColoriEsterni:
+                        MenuPages.Add(id, new CustNavBar(new MazzettaColoriEsterni()));
+                        break;
+                    case (int)MenuItemType.Catalogo:
+                        MenuPages.Add(id, new CustNavBar(new CatalogoNornetix()));
+                        break;
+                    // Tutorial and Catalogo each get their own CatalogoNornetix, with independent
+                    // navigation stacks.
+                    case (int)MenuItemType.Tutorial:
+                        MenuPages.Add(id, new CustNavBar(new CatalogoNornetix()));
+                        break;
+                    case (int)MenuItemType.Iscriviti:
+                        MenuPages.Add(id, new CustNavBar(new CaricaPunti()));
+                        break;
+                    case (int)MenuItemType.SaldoPunti:
+                        MenuPages.Add(id, new CustNavBar(new SaldoPunti()));
+                        break;
+                    case (int)MenuItemType.VideoTutorial:
+                        MenuPages.Add(id, new CustNavBar(new VideoPage2()));
+                        break;
+                    case (int)MenuItemType.Preventivi:
+                        MenuPages.Add(id, new CustNavBar(new Preventivi("")));
+                        break;
+                    case (int)MenuItemType.CreaPreventivoManuale:
+                        MenuPages.Add(id, new CustNavBar(new PrevManuale("")));
+                        break;
+                    case (int)MenuItemType.CatalogoPremi:
+                        MenuPages.Add(id, new CustNavBar(new CatalogoPremi()));
+                        break;
+                    case (int)MenuItemType.InContattoConNornetix:
+                        MenuPages.Add(id, new CustNavBar(new InContattoConNornetix()));
+                        break;
+                    case (int)MenuItemType.AreaRiservata:
+                        MenuPages.Add(id, new CustNavBar(new Profilo()));
+                        break;
+                    case (int)MenuItemType.AreaLogin:
+                        MenuPages.Add(id, new CustNavBar(new LoginPage()));
+                        break;
+                    case (int)MenuItemType.CancellaIscrizione:
+                        MenuPages.Add(id, new CustNavBar(new CancellaIscrizione()));
+                        break;
+
+                }
+            }
+
+            var newPage = MenuPages[id];
+
+
+            if (newPage != null)
+            {
+                Detail = newPage;
+                // Here the pause runs on every platform. MainPageNonLogged waits only on Android.
+                await Task.Delay(100);
+                IsPresented = false;
+            }
+
+
+
+
+
+        }
+    }
+}
