@@ -1,7 +1,5 @@
 using System;
 using System.Collections.Generic;
-using Nornetix.Drivers;
-using Nornetix.Interfaces;
 using Newtonsoft.Json;
 using RestSharp;
 using Xamarin.Essentials;

@@ -8,7 +8,6 @@ using Xamarin.Forms.PlatformConfiguration.AndroidSpecific;
 
 namespace Nornetix.Views
 {
-	[XamlFilePath("Views/Sezioni/CaricaPuntiSuccess.xaml")]
 	public partial class CaricaPuntiSuccess : ContentPage
 	{
 		private static IEventTracker eventTracker;

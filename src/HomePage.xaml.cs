@@ -2,12 +2,36 @@ using System;
 using System.Collections.Generic;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
+using Newtonsoft.Json;
 
 namespace Nornetix.Views
 {
     public partial class HomePage : ContentPage
     {
         Xam.Plugin.WebView.Abstractions.FormsWebView WebView;
+
+        public HomePage()
+        {
+            InitializeComponent();
+
+            string hashKey = "";
+            if (Application.Current.Properties.ContainsKey("userInfo"))
+            {
+                string jsonUserInfo = Application.Current.Properties["userInfo"] as string;
+                AppConfiguration.currentUser = JsonConvert.DeserializeObject<userInfo>(jsonUserInfo);
+                if (AppConfiguration.currentUser.HashKey.Length > 0)
+                {
+                    hashKey = AppConfiguration.currentUser.HashKey;
+                }
+            }
+
+            WebView = VistaWeb;
+            // The page reports the customer's choice through "cHandler".
+            Xam.Plugin.WebView.Abstractions.FormsWebView.AddGlobalCallback("cHandler", hi);
+            Random random = new Random();
+            var randomVal = random.Next();
+            WebView.Source = AppConfiguration.baseSiteUrl + "app-home.aspx?" + hashKey + "&r=" + randomVal;
+        }
 
         private void Handle_OnNavigationStarted(object sender, Xam.Plugin.WebView.Abstractions.Delegates.DecisionHandlerDelegate e)
         {

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Threading.Tasks;
+using Nornetix.Models;
 using Nornetix.Renderer;
 using Newtonsoft.Json;
 using RestSharp;
@@ -79,40 +80,40 @@ namespace Nornetix.Views
 
         public async Task NavigateFromMenu(int id)
         {
-            // The HomePage set as Detail in XAML is not in this cache, so the first Home selection
-            // builds a second HomePage.
+            // The HomePage set as Detail in XAML is not in this cache, so the first HomePage
+            // selection builds a second HomePage.
             if (!MenuPages.ContainsKey(id))
             {
                 // An id with no case here adds nothing, and the lookup below then throws
                 // KeyNotFoundException.
                 switch (id)
                 {
-                    case (int)MenuItemType.Home:
+                    case (int)MenuItemType.HomePage:
                         MenuPages.Add(id, new CustNavBar(new HomePage()));
                         break;
                     case (int)MenuItemType.ProdottiNornetix:
                         MenuPages.Add(id, new CustNavBar(new ProdottiNornetix()));
                         break;
-                    case (int)MenuItemType.LineaSmalti:
+                    case (int)MenuItemType.Smalti:
                         MenuPages.Add(id, new CustNavBar(new Smalti()));
                         break;
                     case (int)MenuItemType.LineaAntimuffa:
                         MenuPages.Add(id, new CustNavBar(new LineaAntimuffa()));
                         break;
-                    case (int)MenuItemType.LineaLegno:
+                    case (int)MenuItemType.VerniciLegno:
                         MenuPages.Add(id, new CustNavBar(new VerniciLegno()));
                         break;
-                    case (int)MenuItemType.LineaIdropittura:
+                    case (int)MenuItemType.Idropitture:
                         MenuPages.Add(id, new CustNavBar(new Idropitture()));
                         break;
-                    case (int)MenuItemType.LineaAusiliari:
+                    case (int)MenuItemType.ProdottiAusiliari:
                         MenuPages.Add(id, new CustNavBar(new ProdottiAusiliari()));
                         break;
                     case (int)MenuItemType.Coloranti:
                         MenuPages.Add(id, new CustNavBar(new Coloranti()));
                         break;
 
-                    case (int)MenuItemType.CataloghioNornetix:
+                    case (int)MenuItemType.LineaEsterni:
                         MenuPages.Add(id, new CustNavBar(new LineaEsterni()));
                         break;
                     case (int)MenuItemType.MazzettaColori:
@@ -121,27 +122,27 @@ namespace Nornetix.Views
                     case (int)MenuItemType.MazzettaColoriEsterni:
                         MenuPages.Add(id, new CustNavBar(new MazzettaColoriEsterni()));
                         break;
-                    case (int)MenuItemType.Catalogo:
+                    case (int)MenuItemType.CatalogoNornetix:
                         MenuPages.Add(id, new CustNavBar(new CatalogoNornetix()));
                         break;
-                    // Tutorial and Catalogo each get their own CatalogoNornetix, with independent
-                    // navigation stacks.
-                    case (int)MenuItemType.Tutorial:
+                    // HaiAcquistatoNornetix and CatalogoNornetix each get their own CatalogoNornetix,
+                    // with independent navigation stacks.
+                    case (int)MenuItemType.HaiAcquistatoNornetix:
                         MenuPages.Add(id, new CustNavBar(new CatalogoNornetix()));
                         break;
-                    case (int)MenuItemType.Iscriviti:
+                    case (int)MenuItemType.CaricaPunti:
                         MenuPages.Add(id, new CustNavBar(new CaricaPunti()));
                         break;
                     case (int)MenuItemType.SaldoPunti:
                         MenuPages.Add(id, new CustNavBar(new SaldoPunti()));
                         break;
-                    case (int)MenuItemType.VideoTutorial:
+                    case (int)MenuItemType.VideoPage2:
                         MenuPages.Add(id, new CustNavBar(new VideoPage2()));
                         break;
                     case (int)MenuItemType.Preventivi:
                         MenuPages.Add(id, new CustNavBar(new Preventivi("")));
                         break;
-                    case (int)MenuItemType.CreaPreventivoManuale:
+                    case (int)MenuItemType.PrevManuale:
                         MenuPages.Add(id, new CustNavBar(new PrevManuale("")));
                         break;
                     case (int)MenuItemType.CatalogoPremi:
@@ -150,10 +151,10 @@ namespace Nornetix.Views
                     case (int)MenuItemType.InContattoConNornetix:
                         MenuPages.Add(id, new CustNavBar(new InContattoConNornetix()));
                         break;
-                    case (int)MenuItemType.AreaRiservata:
+                    case (int)MenuItemType.Profilo:
                         MenuPages.Add(id, new CustNavBar(new Profilo()));
                         break;
-                    case (int)MenuItemType.AreaLogin:
+                    case (int)MenuItemType.LoginPage:
                         MenuPages.Add(id, new CustNavBar(new LoginPage()));
                         break;
                     case (int)MenuItemType.CancellaIscrizione:

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Threading.Tasks;
+using Nornetix.Models;
 using Nornetix.Renderer;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
@@ -21,18 +22,18 @@ namespace Nornetix.Views
         }
 
         /// <summary>
-        /// Handles only the logged-out menu's entries. Ids such as VideoTutorial or Preventivi have
+        /// Handles only the logged-out menu's entries. Ids such as VideoPage2 or Preventivi have
         /// no case here, so nothing is cached and the lookup below throws KeyNotFoundException.
         /// </summary>
         public async Task NavigateFromMenu(int id)
         {
-            // The LoginPage set as Detail in XAML is not in this cache, so the first AreaLogin
+            // The LoginPage set as Detail in XAML is not in this cache, so the first LoginPage
             // selection builds a new LoginPage.
             if (!MenuPages.ContainsKey(id))
             {
                 switch (id)
                 {
-                    case (int)MenuItemType.Home:
+                    case (int)MenuItemType.HomePage:
                         MenuPages.Add(id, new CustNavBar(new HomePage()));
                         break;
                     case (int)MenuItemType.ProdottiNornetix:
@@ -41,23 +42,23 @@ namespace Nornetix.Views
                     case (int)MenuItemType.LineaAntimuffa:
                         MenuPages.Add(id, new CustNavBar(new LineaAntimuffa()));
                         break;
-                    case (int)MenuItemType.LineaSmalti:
+                    case (int)MenuItemType.Smalti:
                         MenuPages.Add(id, new CustNavBar(new Smalti()));
                         break;
-                    case (int)MenuItemType.LineaLegno:
+                    case (int)MenuItemType.VerniciLegno:
                         MenuPages.Add(id, new CustNavBar(new VerniciLegno()));
                         break;
-                    case (int)MenuItemType.LineaIdropittura:
+                    case (int)MenuItemType.Idropitture:
                         MenuPages.Add(id, new CustNavBar(new Idropitture()));
                         break;
-                    case (int)MenuItemType.LineaAusiliari:
+                    case (int)MenuItemType.ProdottiAusiliari:
                         MenuPages.Add(id, new CustNavBar(new ProdottiAusiliari()));
                         break;
                     case (int)MenuItemType.Coloranti:
                         MenuPages.Add(id, new CustNavBar(new Coloranti()));
                         break;
 
-                    case (int)MenuItemType.CataloghioNornetix:
+                    case (int)MenuItemType.LineaEsterni:
                         MenuPages.Add(id, new CustNavBar(new LineaEsterni()));
                         break;
                     case (int)MenuItemType.MazzettaColori:
@@ -66,13 +67,13 @@ namespace Nornetix.Views
                     case (int)MenuItemType.MazzettaColoriEsterni:
                         MenuPages.Add(id, new CustNavBar(new MazzettaColoriEsterni()));
                         break;
-                    case (int)MenuItemType.Catalogo:
+                    case (int)MenuItemType.CatalogoNornetix:
                         MenuPages.Add(id, new CustNavBar(new CatalogoNornetix()));
                         break;
-                    case (int)MenuItemType.Tutorial:
+                    case (int)MenuItemType.HaiAcquistatoNornetix:
                         MenuPages.Add(id, new CustNavBar(new CatalogoNornetix()));
                         break;
-                    case (int)MenuItemType.Iscriviti:
+                    case (int)MenuItemType.CaricaPunti:
                         MenuPages.Add(id, new CustNavBar(new CaricaPunti()));
                         break;
                     case (int)MenuItemType.SaldoPunti:
@@ -84,14 +85,14 @@ namespace Nornetix.Views
                     case (int)MenuItemType.InContattoConNornetix:
                         MenuPages.Add(id, new CustNavBar(new InContattoConNornetix()));
                         break;
-                    case (int)MenuItemType.AreaRiservata:
+                    case (int)MenuItemType.Profilo:
                         MenuPages.Add(id, new CustNavBar(new Profilo()));
                         break;
-                    case (int)MenuItemType.AreaLogin:
+                    case (int)MenuItemType.LoginPage:
                         MenuPages.Add(id, new CustNavBar(new LoginPage()));
                         break;
                     // Registrati gets its own LoginPage instance, separate from the one cached
-                    // under AreaLogin.
+                    // under LoginPage.
                     case (int)MenuItemType.Registrati:
                         MenuPages.Add(id, new CustNavBar(new LoginPage()));
                         break;

@@ -4,7 +4,6 @@ using Xamarin.Forms;
 using Xam.Plugin.WebView.Abstractions;
 using Newtonsoft.Json;
 using Xamarin.Essentials;
-using Nornetix.Views.Servizi;
 
 namespace Nornetix.Views
 {

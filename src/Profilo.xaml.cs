@@ -1,4 +1,3 @@
-using Nornetix.Utils;
 using Xamarin.Essentials;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;

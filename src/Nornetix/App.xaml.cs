@@ -4,6 +4,7 @@ using Xamarin.Forms.Xaml;
 using Newtonsoft.Json;
 using ZXing;
 
+[assembly: XamlCompilation(XamlCompilationOptions.Compile)]
 namespace Nornetix
 {
     [XamlCompilation(XamlCompilationOptions.Compile)]

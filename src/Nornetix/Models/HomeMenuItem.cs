@@ -29,7 +29,8 @@ namespace Nornetix.Models
         LogOut = 20,
         LoginPage = 21,
         LineaAntimuffa = 22,
-        CancellaIscrizione = 23
+        CancellaIscrizione = 23,
+        Registrati = 24
     }
     public class HomeMenuItem
     {
