@@ -1,16 +1,9 @@
-// Stand-in for Xamarin.Essentials.Preferences: the phone's key-value settings, kept in memory.
-// Set is the platform's part (the push token and device name it stores at start).
-using System.Collections.Generic;
-
+// Stand-in for Xamarin.Essentials.Preferences: this phone holds no stored settings (the platform
+// project that saves the push token is not here), so each read gets its default.
 namespace Xamarin.Essentials
 {
     public static class Preferences
     {
-        static readonly Dictionary<string, string> Values = new Dictionary<string, string>();
-
-        public static string Get(string key, string defaultValue) =>
-            Values.TryGetValue(key, out var value) ? value : defaultValue;
-
-        public static void Set(string key, string value) => Values[key] = value;
+        public static string Get(string key, string defaultValue) => defaultValue;
     }
 }

@@ -1,0 +1,72 @@
+using System;
+using System.IO;
+using System.Linq;
+using Newtonsoft.Json;
+using Phone;
+using RestSharp;
+using Xamarin.Forms;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace Nornetix.Tests
+{
+    /// <summary>
+    /// Each test starts the app as stubs/Phone does, with nothing stored unless it stores it, and
+    /// reads what the phone printed.
+    /// </summary>
+    public abstract class AppTest : IDisposable
+    {
+        static int customers;
+        readonly TextWriter console = Console.Out;
+        readonly StringWriter output = new StringWriter();
+
+        protected AppTest()
+        {
+            PhoneHost.SavedProperties.Clear();
+            Console.SetOut(output);
+        }
+
+        public void Dispose() => Console.SetOut(console);
+
+        protected string Output => output.ToString();
+
+        protected static App Launch() => PhoneHost.Launch();
+
+        /// <summary>The page shown in the detail of the main page.</summary>
+        protected static Page Detail => ((NavigationPage)App.MasterDetail.Detail).CurrentPage;
+
+        /// <summary>The page on top of the modal stack, inside its NavigationPage.</summary>
+        protected static Page Modal => ((NavigationPage)PhoneHost.Screen).CurrentPage;
+
+        protected static T Find<T>(Element root, Func<T, bool> match) where T : Element =>
+            root.Descendants().OfType<T>().Single(match);
+
+        protected static void Click(Element root, string text) => Find<Button>(root, b => b.Text == text).SendClicked();
+
+        /// <summary>Registers a new customer on the server; returns it with the password it has.</summary>
+        protected static userInfo Register()
+        {
+            var customer = new userInfo { FirstName = "Mario", EMail = $"cliente{++customers}@example.it", Password = "segreta" };
+            Post<userRegistrationResponse>("AddCustomer", customer);
+            return customer;
+        }
+
+        /// <summary>Stores a registered customer as the login stores it.</summary>
+        protected static userInfo StoreLoggedInCustomer()
+        {
+            var customer = Register();
+            var login = Post<userloginResponse>("Login", new userLogin { EMail = customer.EMail, Password = customer.Password });
+            PhoneHost.SavedProperties["userInfo"] = JsonConvert.SerializeObject(login.Response);
+            return login.Response;
+        }
+
+        static T Post<T>(string resource, object body) where T : new()
+        {
+            PhoneHost.Start();
+            var request = new RestRequest(resource, Method.POST);
+            request.AddParameter("application/json", JsonConvert.SerializeObject(body), ParameterType.RequestBody);
+            return new RestClient(AppConfiguration.baseUrl).Execute<T>(request).Data;
+        }
+    }
+}
