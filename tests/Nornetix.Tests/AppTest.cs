@@ -44,6 +44,14 @@ namespace Nornetix.Tests
 
         protected static void Click(Element root, string text) => Find<Button>(root, b => b.Text == text).SendClicked();
 
+        /// <summary>Taps the row of the main page's menu with this title.</summary>
+        protected static void TapMenu(string title)
+        {
+            var menu = App.MasterDetail.Master.Descendants().OfType<ListView>().Single();
+            var items = menu.ItemsSource.Cast<Models.HomeMenuItem>().ToList();
+            menu.NotifyRowTapped(items.FindIndex(i => i.Title == title), null);
+        }
+
         /// <summary>Registers a new customer on the server; returns it with the password it has.</summary>
         protected static userInfo Register()
         {
