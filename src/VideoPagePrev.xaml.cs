@@ -27,7 +27,7 @@ namespace Nornetix.Views
 		/// </summary>
 		async void ScaricaPDF(object sender, EventArgs args)
 		{
-         var uri = new Uri("https://portal.example/riservata/preventivi/manuale.pdf");
+         var uri = new Uri("https://portale.example/riservata/preventivi/manuale.pdf");
 			await Launcher.OpenAsync(uri);
 		}
 
