@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.Linq;
 using Xamarin.Forms;
 
 [assembly: Dependency(typeof(Nornetix.EventTracker))]
@@ -19,7 +18,10 @@ namespace Nornetix
 
         public void SendEvent(string eventId, IDictionary<string, string> parameters)
         {
-            Console.WriteLine(string.Join(" ", new[] { "[event] " + eventId }.Concat(parameters.Select(p => p.Key + "=" + p.Value))));
+            var line = "[event] " + eventId;
+            foreach (var parameter in parameters)
+                line += " " + parameter.Key + "=" + parameter.Value;
+            Console.WriteLine(line);
         }
     }
 }

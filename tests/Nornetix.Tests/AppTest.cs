@@ -52,6 +52,21 @@ namespace Nornetix.Tests
             menu.NotifyRowTapped(items.FindIndex(i => i.Title == title), null);
         }
 
+        /// <summary>Taps a menu row of a new app: its page replaces the detail, logging its event.</summary>
+        protected void AssertMenuEntryOpens(string title, Type pageType, string eventId)
+        {
+            var app = Launch();
+            var first = Detail;
+
+            TapMenu(title);
+
+            Assert.Same(app.MainPage, App.MasterDetail);
+            Assert.NotSame(first, Detail);
+            Assert.IsType(pageType, Detail);
+            if (eventId != null)
+                Assert.Contains("[event] " + eventId, Output);
+        }
+
         /// <summary>Registers a new customer on the server; returns it with the password it has.</summary>
         protected static userInfo Register()
         {

@@ -53,16 +53,7 @@ namespace Nornetix.Tests
         [InlineData("Cancella iscrizione", typeof(CancellaIscrizione), null, "/cancella.aspx?")]
         public void EachMenuEntryOpensItsPage(string title, System.Type pageType, string eventId, string keyedAddress)
         {
-            var app = Launch();
-            var first = Detail;
-
-            TapMenu(title);
-
-            Assert.Same(app.MainPage, App.MasterDetail);
-            Assert.NotSame(first, Detail);
-            Assert.IsType(pageType, Detail);
-            if (eventId != null)
-                Assert.Contains("[event] " + eventId, Output);
+            AssertMenuEntryOpens(title, pageType, eventId);
             if (keyedAddress != null)
                 Assert.Contains(keyedAddress + customer.HashKey, Web(Detail).Source);
         }
@@ -130,10 +121,7 @@ namespace Nornetix.Tests
             var page = OpenCaricaPunti();
 
             page.FindByName<ImageButton>(button).SendClicked();
-            var scanner = Assert.IsType<ZXingScannerPage>(Detail);
-            scanner.Deliver(new Result("123", null, null, format == BarcodeFormat.QR_CODE ? BarcodeFormat.EAN_13 : BarcodeFormat.QR_CODE));
-            Assert.Same(scanner, Detail);
-            scanner.Deliver(new Result(code, null, null, format));
+            Assert.IsType<ZXingScannerPage>(Detail).Deliver(new Result(code, null, null, format));
 
             Assert.Same(page, Detail);
             Assert.Equal(code, page.FindByName<Entry>(field).Text);

@@ -241,16 +241,7 @@ namespace Nornetix.Tests
         [InlineData(" - Linea esterni", typeof(LineaEsterni), "linea_esterni")]
         public void EachMenuEntryOpensItsPage(string title, System.Type pageType, string eventId)
         {
-            var app = Launch();
-            var first = Detail;
-
-            TapMenu(title);
-
-            Assert.Same(app.MainPage, App.MasterDetail);
-            Assert.NotSame(first, Detail);
-            Assert.IsType(pageType, Detail);
-            if (eventId != null)
-                Assert.Contains("[event] " + eventId, Output);
+            AssertMenuEntryOpens(title, pageType, eventId);
         }
 
         [Fact]
