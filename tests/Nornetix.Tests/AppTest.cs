@@ -31,6 +31,10 @@ namespace Nornetix.Tests
 
         protected string Output => output.ToString();
 
+        /// <summary>The customer the app saved under "userInfo".</summary>
+        protected static userInfo StoredUser =>
+            JsonConvert.DeserializeObject<userInfo>((string)PhoneHost.SavedProperties["userInfo"]);
+
         protected static App Launch() => PhoneHost.Launch();
 
         /// <summary>The page shown in the detail of the main page.</summary>

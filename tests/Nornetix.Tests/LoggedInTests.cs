@@ -141,7 +141,7 @@ namespace Nornetix.Tests
             var success = Assert.IsType<CaricaPuntiSuccess>(Modal);
             Assert.Equal(earned, success.FindByName<Label>("labelFormatted").FormattedText.ToString());
             Assert.Contains("[event] punti_caricati", Output);
-            var stored = Newtonsoft.Json.JsonConvert.DeserializeObject<userInfo>((string)PhoneHost.SavedProperties["userInfo"]);
+            var stored = StoredUser;
             Assert.Equal(customer.HashKey, stored.HashKey);
             Click(success, "Inserisci un altro prodotto");
             Assert.Empty(Application.Current.NavigationProxy.ModalStack);

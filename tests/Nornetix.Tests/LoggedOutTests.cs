@@ -35,7 +35,7 @@ namespace Nornetix.Tests
 
             Assert.IsType<MainPage>(app.MainPage);
             Assert.Same(app.MainPage, App.MasterDetail);
-            var stored = Newtonsoft.Json.JsonConvert.DeserializeObject<userInfo>((string)PhoneHost.SavedProperties["userInfo"]);
+            var stored = StoredUser;
             Assert.Equal(customer.EMail, stored.EMail);
             Assert.NotEmpty(stored.HashKey);
             Assert.Contains("[event] login method=app", Output);
