@@ -213,6 +213,17 @@ namespace Nornetix.Tests
             AssertLoggedOut();
         }
 
+        [Fact]
+        public void PreventiviGetImageShowsThePhotoPageAndTheAppRunsOn()
+        {
+            OpenPreventivi();
+
+            FormsWebView.CallGlobalCallback("cHandler", "GETIMAGE");
+
+            Assert.Same(App.MasterDetail, PhoneHost.Screen);
+            Assert.IsType<getphoto>(Detail);
+        }
+
         [Theory]
         [InlineData("https://portale.example/riservata/preventivi/preventivo.pdf")]
         [InlineData("https://portale.example/riservata/preventivi/pdf1.aspx?id=7")]
