@@ -1,11 +1,13 @@
 // Stand-in for a phone running the app: sets up Xamarin.Forms as a platform project would, starts
-// the REST API stand-in and points the app at it, answers alerts, marks each page shown as a
-// renderer would, loads stream images as the image loader would, and prints the screen.
+// the REST API stand-in and points the app at it, keeps a main thread, answers alerts, marks each
+// page shown as a renderer would, loads stream images off the main thread as the image loader
+// would, and prints the screen.
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Linq;
 using System.Threading;
+using System.Threading.Tasks;
 using Nornetix;
 using Server;
 using Xam.Plugin.WebView.Abstractions;
@@ -16,6 +18,8 @@ namespace Phone
 {
     public static class PhoneHost
     {
+        static readonly MainThread mainThread = new MainThread();
+
         public static ApiServer Server { get; private set; }
 
         /// <summary>What the app saved with SavePropertiesAsync.</summary>
@@ -44,6 +48,8 @@ namespace Phone
         public static App Launch()
         {
             Start();
+            SynchronizationContext.SetSynchronizationContext(mainThread);
+            mainThread.Run();
             var app = new App();
             app.NavigationProxy.Inner = new ModalNavigation();
             app.DescendantAdded += (sender, e) => Mark(e.Element);
@@ -69,7 +75,7 @@ namespace Phone
         static void LoadImage(object sender, PropertyChangedEventArgs e)
         {
             if (e.PropertyName == Image.SourceProperty.PropertyName && ((Image)sender).Source is IStreamImageSource source)
-                source.GetStreamAsync(CancellationToken.None).Result.Dispose();
+                Task.Run(() => source.GetStreamAsync(CancellationToken.None).Result.Dispose());
         }
 
         /// <summary>The page on top: the last modal page, else the main page.</summary>
@@ -77,6 +83,7 @@ namespace Phone
         {
             get
             {
+                mainThread.Run();
                 var modals = Application.Current.NavigationProxy.ModalStack;
                 return modals.Count > 0 ? modals[modals.Count - 1] : Application.Current.MainPage;
             }

@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Threading;
 using Newtonsoft.Json;
 using Phone;
 using RestSharp;
@@ -29,7 +30,18 @@ namespace Nornetix.Tests
 
         public void Dispose() => Console.SetOut(console);
 
-        protected string Output => output.ToString();
+        /// <summary>What the phone printed; Console.Out is synchronized on itself, so this reads it under that lock.</summary>
+        protected string Output
+        {
+            get
+            {
+                lock (Console.Out)
+                    return output.ToString();
+            }
+        }
+
+        /// <summary>Waits up to five seconds for work off the main thread, such as an image load, to print this text.</summary>
+        protected void WaitForOutput(string text) => Assert.True(SpinWait.SpinUntil(() => Output.Contains(text), 5000), text);
 
         /// <summary>The customer the app saved under "userInfo".</summary>
         protected static userInfo StoredUser =>

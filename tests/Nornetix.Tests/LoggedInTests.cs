@@ -250,9 +250,9 @@ namespace Nornetix.Tests
             FormsWebView.CallGlobalCallback("cHandler", "PRV-" + eventId);
 
             Click(Detail, button);
+            WaitForOutput("[event] " + eventId);
 
             Assert.Equal(photo, PhoneHost.Server.Photos["PRV-" + eventId]);
-            Assert.Contains("[event] " + eventId, Output);
             Assert.Contains("/riservata/preventivi/app-scheda-preventivo.aspx?PRV-" + eventId + "&", Web(Detail).Source);
         }
 
