@@ -154,7 +154,7 @@ namespace Nornetix.Tests
             var barCode = page.FindByName<Entry>("txtBarCode");
             barCode.Text = "8001234567906";
             Click(page, "Invia codici");
-            Click(((NavigationPage)PhoneHost.Screen).CurrentPage, "Inserisci un altro prodotto");
+            Click(Modal, "Inserisci un altro prodotto");
 
             Click(page, "Invia codici");
             barCode.Text = "0000000000000";
