@@ -10,12 +10,22 @@ namespace Phone
         readonly ConcurrentQueue<(SendOrPostCallback work, object state)> queue =
             new ConcurrentQueue<(SendOrPostCallback, object)>();
 
+        /// <summary>The app's async void handlers started on this thread and not yet finished.</summary>
+        int handlers;
+
         public override void Post(SendOrPostCallback work, object state) => queue.Enqueue((work, state));
 
-        /// <summary>Runs what is queued, and what that queues, on the calling thread.</summary>
+        public override void OperationStarted() => Interlocked.Increment(ref handlers);
+
+        public override void OperationCompleted() => Interlocked.Decrement(ref handlers);
+
+        /// <summary>
+        /// Runs what is queued, and what that queues, on the calling thread, as long as a handler
+        /// is still waiting to go on (at most ten seconds for each step).
+        /// </summary>
         public void Run()
         {
-            while (queue.TryDequeue(out var posted))
+            while (SpinWait.SpinUntil(() => !queue.IsEmpty || handlers == 0, 10000) && queue.TryDequeue(out var posted))
                 posted.work(posted.state);
         }
     }

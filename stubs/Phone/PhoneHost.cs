@@ -78,12 +78,15 @@ namespace Phone
                 Task.Run(() => source.GetStreamAsync(CancellationToken.None).Result.Dispose());
         }
 
+        /// <summary>Lets the main thread run what the app left waiting on it, as a phone's does between taps.</summary>
+        public static void RunMainThread() => mainThread.Run();
+
         /// <summary>The page on top: the last modal page, else the main page.</summary>
         public static Page Screen
         {
             get
             {
-                mainThread.Run();
+                RunMainThread();
                 var modals = Application.Current.NavigationProxy.ModalStack;
                 return modals.Count > 0 ? modals[modals.Count - 1] : Application.Current.MainPage;
             }

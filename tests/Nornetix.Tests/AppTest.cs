@@ -58,7 +58,12 @@ namespace Nornetix.Tests
         protected static T Find<T>(Element root, Func<T, bool> match) where T : Element =>
             root.Descendants().OfType<T>().Single(match);
 
-        protected static void Click(Element root, string text) => Find<Button>(root, b => b.Text == text).SendClicked();
+        /// <summary>Clicks the button with this text, then lets the main thread finish what the click started.</summary>
+        protected static void Click(Element root, string text)
+        {
+            Find<Button>(root, b => b.Text == text).SendClicked();
+            PhoneHost.RunMainThread();
+        }
 
         /// <summary>Taps the row of the main page's menu with this title.</summary>
         protected static void TapMenu(string title)
