@@ -114,8 +114,15 @@ namespace Nornetix.Views
                     Request.AddParameter("application/json", JsonConvert.SerializeObject(regData), ParameterType.RequestBody);
                     Request.Method = Method.POST;
 
-                    var resp = client.Execute<userloginResponse>(Request);
+                    var resp = await client.ExecuteAsync<userloginResponse>(Request);
 
+                    // Data is null when the request or deserialization failed, so the transport
+                    // error message is shown instead.
+                    if (resp.Data == null)
+                    {
+                        await DisplayAlert("Errore", resp.ErrorMessage, "OK");
+                        return;
+                    }
                     // Only a status of "0" counts as success; any other status shows the server's
                     // description to the user.
                     if (resp.Data.StatusCode != "0") 

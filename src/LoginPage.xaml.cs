@@ -52,7 +52,7 @@ namespace Nornetix.Views
             Request.AddParameter("application/json", JsonConvert.SerializeObject(regData), ParameterType.RequestBody);
             Request.Method = Method.POST;
 
-            IRestResponse<userloginResponse> resp = client.Execute<userloginResponse>(Request);
+            IRestResponse<userloginResponse> resp = await client.ExecuteAsync<userloginResponse>(Request);
             // Data is null when the request or deserialization failed, so the transport error
             // message is shown instead.
             if (resp.Data == null)

@@ -34,10 +34,17 @@ namespace Nornetix.Views
             Request.AddParameter("application/json", JsonConvert.SerializeObject(regData), ParameterType.RequestBody);
             Request.Method = RestSharp.Method.POST;
 
-            // Execute is synchronous, so the UI thread waits for the reply before any alert
+            // The reply is awaited, so the UI thread stays free until it arrives and the alert
             // appears.
-            IRestResponse<getNewPasswordResponse> resp = client.Execute<getNewPasswordResponse>(Request);
+            IRestResponse<getNewPasswordResponse> resp = await client.ExecuteAsync<getNewPasswordResponse>(Request);
 
+            // Data is null when the request or deserialization failed, so the transport error
+            // message is shown instead.
+            if (resp.Data == null)
+            {
+                await DisplayAlert("Errore", resp.ErrorMessage, "OK");
+                return;
+            }
 
             // Only the string "0" counts as success; any other code shows the service's own
             // description as the error.

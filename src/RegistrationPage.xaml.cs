@@ -76,10 +76,10 @@ namespace Nornetix.Views
             Request.Method = Method.GET;
 
             // The call is synchronous and blocks the constructor; resp.Data is read with no status
-            // check.
+            // check, and with no answer the pickers stay empty.
             var resp = client.Execute<getProvinceResponse>(Request);
             
-            var province = resp.Data.Response;
+            var province = resp.Data?.Response ?? new List<string>();
             uiUserProvince.Items.Clear();
             foreach (string p in province)
             {
@@ -99,7 +99,7 @@ namespace Nornetix.Views
 
             var resp2 = client2.Execute<getRegionResponse>(Request2);
 
-            rispR = resp2.Data.Response;
+            rispR = resp2.Data?.Response ?? new List<region>();
             uiResellerProv.Items.Clear();
             uiResellerRegione.Items.Clear();
             // Each region/province pair arrives as its own row, so regions are de-duplicated
@@ -151,7 +151,7 @@ namespace Nornetix.Views
 
                     var resp3 = client3.Execute<getResellerResponse>(Request3);
 
-                    risp = resp3.Data.Response;
+                    risp = resp3.Data?.Response ?? new List<reseller>();
 
                     // The list is filtered again on the client, so only stores whose ResProvince
                     // equals the chosen province are shown, whatever the server returns.
@@ -255,7 +255,14 @@ namespace Nornetix.Views
             Request.AddParameter("application/json", JsonConvert.SerializeObject(regData), ParameterType.RequestBody);
             Request.Method = Method.POST;
 
-            var resp = client.Execute<userRegistrationResponse>(Request);
+            var resp = await client.ExecuteAsync<userRegistrationResponse>(Request);
+            // Data is null when the request or deserialization failed, so the transport error
+            // message is shown instead.
+            if (resp.Data == null)
+            {
+                await DisplayAlert("Errore", resp.ErrorMessage, "OK");
+                return;
+            }
             // A StatusCode of "0" means the account was created; any other code shows the server's
             // StatusDescription and keeps the page open.
             if (resp.Data.StatusCode != "0")

@@ -1,6 +1,8 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Net;
+using System.Net.Sockets;
 using System.Threading;
 using Newtonsoft.Json;
 using Phone;
@@ -62,6 +64,49 @@ namespace Nornetix.Tests
         protected static void Click(Element root, string text)
         {
             Find<Button>(root, b => b.Text == text).SendClicked();
+            PhoneHost.RunMainThread();
+        }
+
+        /// <summary>Runs the action with the app pointed at a port that nothing listens on; gives that port.</summary>
+        protected static int WithNoServer(Action action)
+        {
+            var listener = new TcpListener(IPAddress.Loopback, 0);
+            listener.Start();
+            var closedPort = ((IPEndPoint)listener.LocalEndpoint).Port;
+            listener.Stop();
+            WithServerAt(closedPort, action);
+            return closedPort;
+        }
+
+        static void WithServerAt(int port, Action action)
+        {
+            var serverUrl = AppConfiguration.baseUrl;
+            AppConfiguration.baseUrl = $"http://127.0.0.1:{port}/";
+            try
+            {
+                action();
+            }
+            finally
+            {
+                AppConfiguration.baseUrl = serverUrl;
+            }
+        }
+
+        /// <summary>
+        /// Clicks the button while a server has taken the call and not answered it: the click must
+        /// give the main thread back at once, with nothing shown yet. Then the server drops the call
+        /// (by itself after two seconds, should the click wait for it) and the main thread goes on.
+        /// </summary>
+        protected void ClickWhileTheServerIsSilent(Element root, string text)
+        {
+            var listener = new TcpListener(IPAddress.Loopback, 0);
+            listener.Start();
+            using (new Timer(_ => listener.Stop(), null, 2000, Timeout.Infinite))
+            {
+                WithServerAt(((IPEndPoint)listener.LocalEndpoint).Port, () => Find<Button>(root, b => b.Text == text).SendClicked());
+                Assert.DoesNotContain("[alert]", Output);
+                listener.Stop();
+            }
             PhoneHost.RunMainThread();
         }
 

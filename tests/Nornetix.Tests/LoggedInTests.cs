@@ -165,6 +165,20 @@ namespace Nornetix.Tests
             Assert.Empty(Application.Current.NavigationProxy.ModalStack);
         }
 
+        [Fact]
+        public void SendingCodesWithTheServerDownShowsTheTransportError()
+        {
+            var page = OpenCaricaPunti();
+            page.FindByName<Entry>("txtBarCode").Text = "8001234567890";
+
+            var closedPort = WithNoServer(() => Click(page, "Invia codici"));
+
+            Assert.Contains("[alert] Errore: ", Output);
+            Assert.Contains(closedPort.ToString(), Output);
+            Assert.Same(page, Detail);
+            Assert.Empty(Application.Current.NavigationProxy.ModalStack);
+        }
+
         static Preventivi OpenPreventivi()
         {
             Launch();

@@ -1,6 +1,4 @@
 using System.Linq;
-using System.Net;
-using System.Net.Sockets;
 using Nornetix.Views;
 using Phone;
 using Xam.Plugin.WebView.Abstractions;
@@ -59,23 +57,25 @@ namespace Nornetix.Tests
         public void LoginWithNoServerAnsweringShowsTheTransportError()
         {
             var app = Launch();
-            var listener = new TcpListener(IPAddress.Loopback, 0);
-            listener.Start();
-            var closedPort = ((IPEndPoint)listener.LocalEndpoint).Port;
-            listener.Stop();
-            var serverUrl = AppConfiguration.baseUrl;
-            AppConfiguration.baseUrl = $"http://127.0.0.1:{closedPort}/";
-            try
-            {
-                LogIn("cliente@example.it", "segreta");
-            }
-            finally
-            {
-                AppConfiguration.baseUrl = serverUrl;
-            }
+
+            var closedPort = WithNoServer(() => LogIn("cliente@example.it", "segreta"));
 
             Assert.Contains("[alert] Errore: ", Output);
             Assert.Contains(closedPort.ToString(), Output);
+            Assert.IsType<MainPageNonLogged>(app.MainPage);
+        }
+
+        [Fact]
+        public void LoginGivesTheMainThreadBackWhileTheServerIsSilent()
+        {
+            var app = Launch();
+            var login = Detail;
+            login.FindByName<Entry>("uiUserEmail").Text = "cliente@example.it";
+            login.FindByName<Entry>("uiUserPassword").Text = "segreta";
+
+            ClickWhileTheServerIsSilent(login, "Accedi");
+
+            Assert.Contains("[alert] Errore: ", Output);
             Assert.IsType<MainPageNonLogged>(app.MainPage);
         }
 
@@ -104,6 +104,18 @@ namespace Nornetix.Tests
             regions.SelectedItem = "Lazio";
             Assert.Equal(new[] { "Roma" }, provinces.Items);
             Assert.Empty(resellers.Items);
+        }
+
+        [Fact]
+        public void RegistrationOpensWithEmptyPickersWhenTheServerIsDown()
+        {
+            Launch();
+
+            WithNoServer(() => Click(Detail, "Registrati"));
+
+            var page = Assert.IsType<RegistrationPage>(Modal);
+            Assert.Empty(page.FindByName<Picker>("uiUserProvince").Items);
+            Assert.Empty(page.FindByName<Picker>("uiResellerRegione").Items);
         }
 
         static RegistrationPage FillRegistration(string email)
@@ -165,6 +177,24 @@ namespace Nornetix.Tests
             Assert.Same(page, Modal);
         }
 
+        [Fact]
+        public void RegistrationWithTheServerDownShowsNoResellersAndTheTransportError()
+        {
+            var page = FillRegistration("lucia.offline@example.it");
+            page.FindByName<Picker>("uiResellerRegione").SelectedItem = "Lombardia";
+
+            var closedPort = WithNoServer(() =>
+            {
+                page.FindByName<Picker>("uiResellerProv").SelectedItem = "Milano";
+                Click(page, "Registrati");
+            });
+
+            Assert.Empty(page.FindByName<Picker>("uiReseller").Items);
+            Assert.Contains("[alert] Errore: ", Output);
+            Assert.Contains(closedPort.ToString(), Output);
+            Assert.Same(page, Modal);
+        }
+
         [Theory]
         [InlineData("lnkPrivacy", typeof(PrivacyPolicyPage), "app-informativa-cookie.aspx")]
         [InlineData("lnkInformativa1", typeof(InformativaPage), "app-informativa-privacy.aspx")]
@@ -216,6 +246,20 @@ namespace Nornetix.Tests
             Assert.Contains("[alert] Errore: L'indirizzo e-mail non risulta registrato", Output);
             Assert.Same(page, Modal);
             Assert.Equal("nessuno@example.it", page.FindByName<Entry>("uiUserEmail").Text);
+        }
+
+        [Fact]
+        public void PasswordRecoveryGivesTheMainThreadBackWhileTheServerIsSilentThenShowsTheError()
+        {
+            Launch();
+            Tap(Detail, "forgetPasswordLabel");
+            var page = Modal;
+            page.FindByName<Entry>("uiUserEmail").Text = "cliente@example.it";
+
+            ClickWhileTheServerIsSilent(page, "Invia");
+
+            Assert.Contains("[alert] Errore: ", Output);
+            Assert.Same(page, Modal);
         }
 
         [Fact]
