@@ -50,42 +50,38 @@ namespace Nornetix.Views
                 if (file != null)
                 {
                     byte[] immagine=null;
-                    // The factory runs only when the Image loads its source, on a background task.
-                    // The upload and event inside it happen then, not before the navigation below,
-                    // and their exceptions never reach this catch.
-                    image.Source = ImageSource.FromStream(() =>
-                    {
-                        var stream = file.GetStream();
+                    // The upload and event happen here, before the navigation below, so the photo
+                    // is sent whether or not the Image ever loads it.
+                    using (var stream = file.GetStream())
                         immagine = this.GetImageStreamAsBytes(stream);
 
 
-                        userLogin userParam;
-                        //Impostiamo il corpo del messaggio
-                        userParam = new userLogin();
-                        userParam.EMail = kodice;
-                        // The body reuses userLogin: EMail holds the customer code and Password
-                        // holds the Base64 of the photo. That text is about 4/3 the byte count, so
-                        // 1.5 MB becomes 2 MB.
-                        userParam.Password = Convert.ToBase64String(immagine);
+                    userLogin userParam;
+                    //Impostiamo il corpo del messaggio
+                    userParam = new userLogin();
+                    userParam.EMail = kodice;
+                    // The body reuses userLogin: EMail holds the customer code and Password
+                    // holds the Base64 of the photo. That text is about 4/3 the byte count, so
+                    // 1.5 MB becomes 2 MB.
+                    userParam.Password = Convert.ToBase64String(immagine);
 
-                        var client = new RestSharp.RestClient();
-                        client.BaseUrl = new Uri(AppConfiguration.baseUrl);
-                        var request = new RestSharp.RestRequest();
-                        request.Resource = "Saveimg";
-                        request.AddParameter("application/json", JsonConvert.SerializeObject(userParam), RestSharp.ParameterType.RequestBody);
-                        request.Method = RestSharp.Method.POST;
-                        var response = client.Execute<userloginResponse>(request);
+                    var client = new RestSharp.RestClient();
+                    client.BaseUrl = new Uri(AppConfiguration.baseUrl);
+                    var request = new RestSharp.RestRequest();
+                    request.Resource = "Saveimg";
+                    request.AddParameter("application/json", JsonConvert.SerializeObject(userParam), RestSharp.ParameterType.RequestBody);
+                    request.Method = RestSharp.Method.POST;
+                    var response = await client.ExecuteAsync<userloginResponse>(request);
 
-                        // The event is sent only when the service answers with status "0".
-                        if (response.Data.StatusCode == "0")
-                        {
-                            eventTracker = DependencyService.Get<IEventTracker>(DependencyFetchTarget.GlobalInstance);
-                            eventTracker.SendEvent("photo_added");
-                        }
-                        // The file stream has already been read to its end, so the Image gets a
-                        // new stream over the copied bytes.
-                        return new MemoryStream(immagine);
-                    });
+                    // The event is sent only when the service answers with status "0".
+                    if (response.Data?.StatusCode == "0")
+                    {
+                        eventTracker = DependencyService.Get<IEventTracker>(DependencyFetchTarget.GlobalInstance);
+                        eventTracker.SendEvent("photo_added");
+                    }
+                    // The file stream has already been read to its end, so the Image gets a
+                    // new stream over the copied bytes.
+                    image.Source = ImageSource.FromStream(() => new MemoryStream(immagine));
                 }
                 else
                 {
@@ -110,7 +106,7 @@ namespace Nornetix.Views
         {
             await Plugin.Media.CrossMedia.Current.Initialize();
 
-            if (!Plugin.Media.CrossMedia.Current.IsCameraAvailable || !Plugin.Media.CrossMedia.Current.IsTakePhotoSupported)
+            if (!Plugin.Media.CrossMedia.Current.IsPickPhotoSupported)
             {
                 return;
             }
@@ -131,35 +127,32 @@ namespace Nornetix.Views
 
             byte[] immagine = null;
             // Same upload as the camera path, but it sends "gallery_added".
-            image.Source = ImageSource.FromStream(() =>
-            {
-                var stream = file.GetStream();
+            using (var stream = file.GetStream())
                 immagine = this.GetImageStreamAsBytes(stream);
 
 
-                userLogin userParam;
-                //Impostiamo il corpo del messaggio
-                userParam = new userLogin();
-                userParam.EMail = kodice;
-                userParam.Password = Convert.ToBase64String(immagine);
+            userLogin userParam;
+            //Impostiamo il corpo del messaggio
+            userParam = new userLogin();
+            userParam.EMail = kodice;
+            userParam.Password = Convert.ToBase64String(immagine);
 
-                var client = new RestSharp.RestClient();
-                client.BaseUrl = new Uri(AppConfiguration.baseUrl);
-                var request = new RestSharp.RestRequest();
-                request.Resource = "Saveimg";
-                request.AddParameter("application/json", JsonConvert.SerializeObject(userParam), RestSharp.ParameterType.RequestBody);
-                request.Method = RestSharp.Method.POST;
-                var response = client.Execute<userloginResponse>(request);
+            var client = new RestSharp.RestClient();
+            client.BaseUrl = new Uri(AppConfiguration.baseUrl);
+            var request = new RestSharp.RestRequest();
+            request.Resource = "Saveimg";
+            request.AddParameter("application/json", JsonConvert.SerializeObject(userParam), RestSharp.ParameterType.RequestBody);
+            request.Method = RestSharp.Method.POST;
+            var response = await client.ExecuteAsync<userloginResponse>(request);
 
-                if (response.Data.StatusCode == "0")
-                {
-                    eventTracker = DependencyService.Get<IEventTracker>(DependencyFetchTarget.GlobalInstance);
-                    eventTracker.SendEvent("gallery_added");
-                }
+            if (response.Data?.StatusCode == "0")
+            {
+                eventTracker = DependencyService.Get<IEventTracker>(DependencyFetchTarget.GlobalInstance);
+                eventTracker.SendEvent("gallery_added");
+            }
 
 
-                return new MemoryStream(immagine);
-            });
+            image.Source = ImageSource.FromStream(() => new MemoryStream(immagine));
            
             string dtime = DateTime.Now.ToLongTimeString();
             string newpath = AppConfiguration.baseSiteUrl + "/riservata/preventivi/app-scheda-preventivo.aspx?" + kodice + "&" + dtime;

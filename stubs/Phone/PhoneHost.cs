@@ -1,7 +1,7 @@
 // Stand-in for a phone running the app: sets up Xamarin.Forms as a platform project would, starts
 // the REST API stand-in and points the app at it, keeps a main thread, answers alerts, marks each
-// page shown as a renderer would, loads stream images off the main thread as the image loader
-// would, and prints the screen.
+// page shown as a renderer would, loads the stream images still shown off the main thread as the
+// image loader would, and prints the screen.
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
@@ -72,11 +72,22 @@ namespace Phone
                 image.PropertyChanged += LoadImage;
         }
 
+        /// <summary>
+        /// Loads a new stream source off the main thread once the main thread gets to it, and only if
+        /// the image is still shown then, as an image loader does for a renderer still on screen.
+        /// </summary>
         static void LoadImage(object sender, PropertyChangedEventArgs e)
         {
-            if (e.PropertyName == Image.SourceProperty.PropertyName && ((Image)sender).Source is IStreamImageSource source)
-                Task.Run(() => source.GetStreamAsync(CancellationToken.None).Result.Dispose());
+            var image = (Image)sender;
+            if (e.PropertyName == Image.SourceProperty.PropertyName && image.Source is IStreamImageSource source)
+                mainThread.Post(_ =>
+                {
+                    if (Shown(image))
+                        Task.Run(() => source.GetStreamAsync(CancellationToken.None).Result.Dispose());
+                }, null);
         }
+
+        static bool Shown(Element element) => element is Application || element?.Parent != null && Shown(element.Parent);
 
         /// <summary>Lets the main thread run what the app left waiting on it, as a phone's does between taps.</summary>
         public static void RunMainThread() => mainThread.Run();

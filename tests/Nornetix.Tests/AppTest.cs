@@ -42,9 +42,6 @@ namespace Nornetix.Tests
             }
         }
 
-        /// <summary>Waits up to five seconds for work off the main thread, such as an image load, to print this text.</summary>
-        protected void WaitForOutput(string text) => Assert.True(SpinWait.SpinUntil(() => Output.Contains(text), 5000), text);
-
         /// <summary>The customer the app saved under "userInfo".</summary>
         protected static userInfo StoredUser =>
             JsonConvert.DeserializeObject<userInfo>((string)PhoneHost.SavedProperties["userInfo"]);

@@ -264,8 +264,8 @@ namespace Nornetix.Tests
             FormsWebView.CallGlobalCallback("cHandler", "PRV-" + eventId);
 
             Click(Detail, button);
-            WaitForOutput("[event] " + eventId);
 
+            Assert.Contains("[event] " + eventId, Output);
             Assert.Equal(photo, PhoneHost.Server.Photos["PRV-" + eventId]);
             Assert.Contains("/riservata/preventivi/app-scheda-preventivo.aspx?PRV-" + eventId + "&", Web(Detail).Source);
         }
