@@ -65,10 +65,8 @@ namespace Nornetix.Views
         //Esito restituito dalla pagina web
         private async void manageChoice(string testo)
         {
-            //apri la procedura di visualizzazione modifica foto
-            App.MasterDetail.Detail = new NavigationPage( new Views.getphoto( testo));
-            // The photo page has already been set as the detail for every answer. "INESISTENTE"
-            // then replaces the whole main page with the logged-out start page.
+            // Every answer but "INESISTENTE", which replaces the whole main page with the logged-out
+            // start page, opens the photo page.
             switch (testo)
             {
                 case "INESISTENTE":
@@ -78,6 +76,10 @@ namespace Nornetix.Views
                     // restart.
                     await Application.Current.SavePropertiesAsync();
                     Application.Current.MainPage = new MainPageNonLogged();
+                    break;
+                default:
+                    //apri la procedura di visualizzazione modifica foto
+                    App.MasterDetail.Detail = new NavigationPage( new Views.getphoto( testo));
                     break;
 
             }

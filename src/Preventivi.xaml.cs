@@ -83,13 +83,11 @@ namespace Nornetix.Views
         }
 
         /// <summary>
-        /// Handles the page's choice messages; the photo page is shown first for any value, before
-        /// the switch.
+        /// Handles the page's choice messages; any other value is a quote's code, for which the
+        /// photo page is shown.
         /// </summary>
         private async void manageChoice(string testo)
         {
-
-            App.MasterDetail.Detail = new NavigationPage(new getphoto(testo));
 
             switch (testo)
             {
@@ -115,6 +113,9 @@ namespace Nornetix.Views
                         Application.Current.MainPage = new MainPageNonLogged();
                         break;
                     }
+                default:
+                    App.MasterDetail.Detail = new NavigationPage(new getphoto(testo));
+                    break;
             }
 
 

@@ -222,20 +222,22 @@ namespace Nornetix.Tests
             FormsWebView.CallGlobalCallback("cHandlerShare", "Il mio preventivo");
             Assert.Contains("[share] Condividi: Il mio preventivo", Output);
             OpenPreventivi();
+            var shown = Output.Length;
             FormsWebView.CallGlobalCallback("cHandler", "INESISTENTE");
 
+            Assert.DoesNotContain("[event] open_getphoto", Output.Substring(shown));
             AssertLoggedOut();
         }
 
         [Fact]
-        public void PreventiviGetImageShowsThePhotoPageAndTheAppRunsOn()
+        public void PreventiviGetImageKeepsTheQuotesAndTheAppRunsOn()
         {
-            OpenPreventivi();
+            var quotes = OpenPreventivi();
 
             FormsWebView.CallGlobalCallback("cHandler", "GETIMAGE");
 
             Assert.Same(App.MasterDetail, PhoneHost.Screen);
-            Assert.IsType<getphoto>(Detail);
+            Assert.Same(quotes, Detail);
         }
 
         [Theory]
@@ -293,8 +295,10 @@ namespace Nornetix.Tests
             FormsWebView.CallGlobalCallback("cHandler", "OK");
             Assert.IsType<getphoto>(Detail);
             TapMenu("Cancella iscrizione");
+            var shown = Output.Length;
             FormsWebView.CallGlobalCallback("cHandler", "INESISTENTE");
 
+            Assert.DoesNotContain("[event] open_getphoto", Output.Substring(shown));
             AssertLoggedOut();
         }
 
