@@ -9,13 +9,16 @@ namespace Nornetix.Tests
 {
     public class LoggedOutTests : AppTest
     {
-        static void LogIn(string email, string password)
+        /// <summary>Types the e-mail and password into the login page shown.</summary>
+        static Page FillLogIn(string email, string password)
         {
             var login = Detail;
             login.FindByName<Entry>("uiUserEmail").Text = email;
             login.FindByName<Entry>("uiUserPassword").Text = password;
-            Click(login, "Accedi");
+            return login;
         }
+
+        static void LogIn(string email, string password) => Click(FillLogIn(email, password), "Accedi");
 
         static void Tap(Page page, string labelName)
         {
@@ -69,11 +72,8 @@ namespace Nornetix.Tests
         public void LoginGivesTheMainThreadBackWhileTheServerIsSilent()
         {
             var app = Launch();
-            var login = Detail;
-            login.FindByName<Entry>("uiUserEmail").Text = "cliente@example.it";
-            login.FindByName<Entry>("uiUserPassword").Text = "segreta";
 
-            ClickWhileTheServerIsSilent(login, "Accedi");
+            ClickWhileTheServerIsSilent(FillLogIn("cliente@example.it", "segreta"), "Accedi");
 
             Assert.Contains("[alert] Errore: ", Output);
             Assert.IsType<MainPageNonLogged>(app.MainPage);
@@ -217,14 +217,21 @@ namespace Nornetix.Tests
             Assert.Same(registration, Modal);
         }
 
+        /// <summary>Opens password recovery from the login page of a new app and types the e-mail.</summary>
+        static Page OpenPasswordRecovery(string email)
+        {
+            Launch();
+            Tap(Detail, "forgetPasswordLabel");
+            var page = Assert.IsType<RecuperaPassword>(Modal);
+            page.FindByName<Entry>("uiUserEmail").Text = email;
+            return page;
+        }
+
         [Fact]
         public void PasswordRecoveryForARegisteredEmailConfirmsAndCloses()
         {
             var customer = Register();
-            Launch();
-            Tap(Detail, "forgetPasswordLabel");
-            var page = Assert.IsType<RecuperaPassword>(Modal);
-            page.FindByName<Entry>("uiUserEmail").Text = customer.EMail;
+            var page = OpenPasswordRecovery(customer.EMail);
 
             Click(page, "Invia");
 
@@ -236,10 +243,7 @@ namespace Nornetix.Tests
         [Fact]
         public void PasswordRecoveryForAnUnknownEmailShowsTheRefusalAndStays()
         {
-            Launch();
-            Tap(Detail, "forgetPasswordLabel");
-            var page = Modal;
-            page.FindByName<Entry>("uiUserEmail").Text = "nessuno@example.it";
+            var page = OpenPasswordRecovery("nessuno@example.it");
 
             Click(page, "Invia");
 
@@ -251,10 +255,7 @@ namespace Nornetix.Tests
         [Fact]
         public void PasswordRecoveryGivesTheMainThreadBackWhileTheServerIsSilentThenShowsTheError()
         {
-            Launch();
-            Tap(Detail, "forgetPasswordLabel");
-            var page = Modal;
-            page.FindByName<Entry>("uiUserEmail").Text = "cliente@example.it";
+            var page = OpenPasswordRecovery("cliente@example.it");
 
             ClickWhileTheServerIsSilent(page, "Invia");
 
