@@ -55,10 +55,7 @@ namespace Nornetix.Views
                 // Every tap other than logout is passed on as the enum's integer to the root page,
                 // so entries sharing an Id, such as the two colour-card items, open the same page.
                 var id = (int)((HomeMenuItem)e.Item).Id;
-                // The value 20 is compared against the enum's integer value, so the logout branch
-                // depends on LogOut keeping that number in MenuItemType; reordering or inserting
-                // members there silently changes which item logs out.
-                if (id == 20)
+                if (id == (int)MenuItemType.LogOut)
                 {
                     //quando faccio logout elimino le properties
                     Application.Current.Properties.Remove("userInfo");

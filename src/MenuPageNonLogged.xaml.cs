@@ -42,9 +42,9 @@ namespace Nornetix.Views
                 // The enum value is cast to int so it can be matched against the logout id and
                 // passed to NavigateFromMenu.
                 int id = (int)((HomeMenuItem)e.Item).Id;
-                // No entry in this list has id 20, so this branch runs only if such an item is
-                // added.
-                if (id == 20) //logout
+                // No entry in this list has the LogOut id, so this branch runs only if such an item
+                // is added.
+                if (id == (int)MenuItemType.LogOut)
                 {
                     //elimino l'utente dalla cache (SharedPreferences / UserDefaults)
                     Application.Current.Properties.Remove("userInfo");
