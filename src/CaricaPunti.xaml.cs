@@ -24,17 +24,17 @@ namespace Nornetix.Views
             // Both sizes scale with screen height: 90 units per 1334 pixels, e.g. a
             // 2668-pixel-high screen gives 180.
             var height = mainDisplayInfo.Height * 90 / 1334;
-            var width = mainDisplayInfo.Height * 90 / 1334;
+            var qrHeight = mainDisplayInfo.Height * 90 / 1334;
 
             // Doubling, then dividing by density, turns pixels into layout units; at density 2 the
             // 180 above becomes 180 * 2 / 2 = 180.
             height = (height * 2) / mainDisplayInfo.Density;
-            width = (width * 2) / mainDisplayInfo.Density;
+            qrHeight = (qrHeight * 2) / mainDisplayInfo.Density;
 
             btnBarcode.HeightRequest = height; 
             // The QR button takes the second value, which equals the first, so both buttons always
             // get the same height.
-            btnQRcode.HeightRequest = width;
+            btnQRcode.HeightRequest = qrHeight;
         }
 
         private async void BarcodeClicked(object sender, EventArgs e) 

@@ -27,7 +27,7 @@ namespace Nornetix.Views
 
             WebView = VistaWeb;
             // The page reports the customer's choice through "cHandler".
-            Xam.Plugin.WebView.Abstractions.FormsWebView.AddGlobalCallback("cHandler", hi);
+            Xam.Plugin.WebView.Abstractions.FormsWebView.AddGlobalCallback("cHandler", cHandler);
             Random random = new Random();
             var randomVal = random.Next();
             WebView.Source = AppConfiguration.baseSiteUrl + "app-home.aspx?" + hashKey + "&r=" + randomVal;
@@ -77,6 +77,6 @@ namespace Nornetix.Views
                     break;
             }
         }
-        void hi(string str) => manageChoice(str);
+        void cHandler(string str) => manageChoice(str);
     }
 }

@@ -127,16 +127,16 @@ namespace Nornetix.Views
         /// </summary>
         private void Handle_OnNavigationStarted(object sender, Xam.Plugin.WebView.Abstractions.Delegates.DecisionHandlerDelegate e)
         {
-            string lowurl = e.Uri;
-            if (lowurl.ToLower().EndsWith(".pdf"))
+            string url = e.Uri;
+            if (url.ToLower().EndsWith(".pdf"))
             {
-                var uri = new Uri(lowurl);
+                var uri = new Uri(url);
                 Device.OpenUri(uri);
                 e.Cancel = true;
             }
-            if (lowurl.ToLower().Contains("pdf1.aspx"))
+            if (url.ToLower().Contains("pdf1.aspx"))
             {
-                var uri = new Uri(lowurl);
+                var uri = new Uri(url);
                 Device.OpenUri(uri);
                 e.Cancel = true;
             }
