@@ -54,26 +54,25 @@ namespace Nornetix.Views
                     pr.Token = mytok;
                     pr.OS = OSVersion;
                 }
-                catch (Exception e)
+                catch (Exception)
                 {
-                    string err = e.Message;
                     pr.Token = "-";
                     pr.OS = "-";
                 }
 
-                var client2 = new RestClient();
+                var client = new RestClient();
 
-                client2.BaseUrl = new Uri(AppConfiguration.baseUrl);
+                client.BaseUrl = new Uri(AppConfiguration.baseUrl);
 
 
 
-                var requestObject2 = new RestRequest();
-                requestObject2.Resource = "Device";
-                requestObject2.AddParameter("application/json", JsonConvert.SerializeObject(pr), ParameterType.RequestBody);
-                requestObject2.Method = Method.POST;
+                var request = new RestRequest();
+                request.Resource = "Device";
+                request.AddParameter("application/json", JsonConvert.SerializeObject(pr), ParameterType.RequestBody);
+                request.Method = Method.POST;
                 // Execute is synchronous, so the constructor returns only after the POST completes
                 // or fails.
-                var response2 = client2.Execute<userloginResponse>(requestObject2);
+                client.Execute<userloginResponse>(request);
             }
 
         }

@@ -100,8 +100,7 @@ namespace Nornetix.Views
                     }
                 case "GETIMAGE":
                     {
-                        var st = DependencyService.Get<IGetImage>();
-                        byte[] x = st.GetImage("");
+                        DependencyService.Get<IGetImage>().GetImage("");
                         break;
                     }
                 // The server no longer knows this user: the saved sign-in is removed and persisted

@@ -23,7 +23,7 @@ namespace Nornetix.Views
             if (Application.Current.Properties.ContainsKey("userInfo"))
 			{
                string jsonUserInfo = Application.Current.Properties["userInfo"] as string;
-               AppConfiguration.currentUser = JsonConvert.DeserializeObject<userInfo>(jsonUserInfo as string);
+               AppConfiguration.currentUser = JsonConvert.DeserializeObject<userInfo>(jsonUserInfo);
                // HashKey must not be null here, or Length throws; an empty key leaves hashKey
                // empty.
                if (AppConfiguration.currentUser.HashKey.Length > 0) {

@@ -21,7 +21,7 @@ namespace Nornetix.Views
 			if (Application.Current.Properties.ContainsKey("userInfo"))
 			{
 				string jsonUserInfo = Application.Current.Properties["userInfo"] as string;
-				AppConfiguration.currentUser = JsonConvert.DeserializeObject<userInfo>(jsonUserInfo as string);
+				AppConfiguration.currentUser = JsonConvert.DeserializeObject<userInfo>(jsonUserInfo);
 				if (AppConfiguration.currentUser.HashKey.Length > 0)
 				{
 					hashKey = AppConfiguration.currentUser.HashKey;
@@ -43,8 +43,7 @@ namespace Nornetix.Views
 		/// </summary>
 		private async void manageChoice(string testo)
 		{
-			var key = testo;
-			switch (key)
+			switch (testo)
 			{
 				case "CUMULA":
 					break;
